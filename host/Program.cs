@@ -37,14 +37,14 @@ public static class Host
         switch (words.FirstOrDefault())
         {
             case "tap":
-                fingers.Add(new Touch { position = new Vector2(Number(1), Number(2)) });
-                Frame();
-                fingers[^1] = new Touch { position = fingers[^1].position, phase = TouchPhase.Ended };
-                Frame();
-                break;
             case "hold":
                 fingers.Add(new Touch { position = new Vector2(Number(1), Number(2)) });
                 Frame();
+                if (words[0] == "tap")
+                {
+                    fingers[^1] = new Touch { position = fingers[^1].position, phase = TouchPhase.Ended };
+                    Frame();
+                }
                 break;
             case "release":
                 Each((ref t) => t.phase = TouchPhase.Ended);

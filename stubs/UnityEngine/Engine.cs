@@ -102,10 +102,11 @@ namespace UnityEngine
 
         public static void LoadLevel(string name)
         {
-            if (Array.IndexOf(Engine.Scenes, name) < 0)
+            var index = Array.IndexOf(Engine.Scenes, name);
+            if (index < 0)
                 Engine.Log("scene not in the build: " + name);
             else
-                LoadLevel(Array.IndexOf(Engine.Scenes, name));
+                LoadLevel(index);
         }
 
         public static void OpenURL(string url) => Engine.Log("URL opened: " + url);

@@ -10,8 +10,11 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        public static Object Instantiate(Object original) =>
-            Instantiate(original, ((GameObject)original).transform.position, ((GameObject)original).transform.rotation);
+        public static Object Instantiate(Object original)
+        {
+            var source = ((GameObject)original).transform;
+            return Instantiate(original, source.position, source.rotation);
+        }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
@@ -109,12 +112,25 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => _parent == null ? localPosition : _parent.position + Scale(localPosition, _parent.localScale, 1);
-            set => localPosition = _parent == null ? value : Scale(value - _parent.position, _parent.localScale, -1);
+            get
+            {
+                if (_parent == null)
+                    return localPosition;
+                var s = _parent.localScale;
+                return _parent.position + new Vector3(localPosition.x * s.x, localPosition.y * s.y, localPosition.z * s.z);
+            }
+            set
+            {
+                if (_parent == null)
+                {
+                    localPosition = value;
+                    return;
+                }
+                var s = _parent.localScale;
+                var offset = value - _parent.position;
+                localPosition = new Vector3(offset.x / s.x, offset.y / s.y, offset.z / s.z);
+            }
         }
-
-        static Vector3 Scale(Vector3 v, Vector3 s, int power) =>
-            new Vector3(v.x * MathF.Pow(s.x, power), v.y * MathF.Pow(s.y, power), v.z * MathF.Pow(s.z, power));
 
         internal bool IsUnder(Transform ancestor) => this == ancestor || (_parent != null && _parent.IsUnder(ancestor));
 
