@@ -53,10 +53,13 @@ public class Player : MonoBehaviour, ITakeDamage
 
      public void Start()
      {
-         effect = Instantiate(FireProjectileEffect, ProjectileFireLocation.position, ProjectileFireLocation.rotation) as GameObject;
-         // Parented so the muzzle flash follows the player while shown.
-         effect.transform.parent = transform;
-         effect.SetActive(false);
+         if (FireProjectileEffect != null)
+         {
+             effect = Instantiate(FireProjectileEffect, ProjectileFireLocation.position, ProjectileFireLocation.rotation) as GameObject;
+             // Parented so the muzzle flash follows the player while shown.
+             effect.transform.parent = transform;
+             effect.SetActive(false);
+         }
 
          objects = new GameObject[poolSize];
          // Pooled shots are not parented to the player, so they travel on their own once fired.
@@ -158,9 +161,9 @@ public class Player : MonoBehaviour, ITakeDamage
 
     private void HandleInput()
     {
-        // Only the first touch resets movement and button images on release. The second touch can
-        // press buttons but never releases them.
-        if (Input.touchCount == 1)
+        // The first touch presses buttons and, on release, resets movement and button images, also
+        // while a second touch is down. The second touch can press buttons but never releases them.
+        if (Input.touchCount >= 1)
         {
                // Input is ignored whenever the game runs at other than normal speed, for example
                // while paused at a time scale of 0.

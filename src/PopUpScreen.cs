@@ -93,6 +93,9 @@ public class PopUpScreen : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.Escape)) 
             {
+                Time.timeScale = 1;
+                AudioListener.pause = false;
+
                 Application.LoadLevel(1);
             }
         }

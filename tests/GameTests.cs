@@ -159,6 +159,10 @@ public class GameTests
         Run(Left, "wait 0.5");
         Assert.True(player.transform.localScale.x < 0);
         Assert.True(Find<CharacterController2d>().Velocity.x < -5);
+
+        Run("release", Right, "hold 1200 80", "release", "wait 1");
+        Assert.True((float)player.Animator.parameters["Speed"] < 0.01f);
+        Assert.Equal("button_right_0", player.guiRight.texture.name);
     }
 
     [Fact]
@@ -189,6 +193,11 @@ public class GameTests
 
         Run(Left, "release", Fire, "wait 0.5");
         Assert.True(Assert.Single(Active("Shot(Clone)")).transform.position.x < -5);
+
+        Host.Start(5);
+        Find<Player>().FireProjectileEffect = null;
+        Run("wait 0.5", Fire);
+        Assert.Single(Active("Shot(Clone)"));
     }
 
     [Fact]
@@ -296,6 +305,11 @@ public class GameTests
         GameOver(Find<Player>());
         Run(Home);
         Assert.Equal(1, Logged("scene loaded: SelectWorld"));
+
+        Play(5, "wait 0.5");
+        GameOver(Find<Player>());
+        Run("back", World1, "wait 0.5");
+        Assert.Equal(1, Logged("scene loaded: World1"));
     }
 
     [Fact]
