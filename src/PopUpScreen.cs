@@ -91,13 +91,10 @@ public class PopUpScreen : MonoBehaviour
 	{
         if (Input.GetKeyDown(KeyCode.Escape)) 
         {
-            if (Input.GetKeyDown(KeyCode.Escape)) 
-            {
-                Time.timeScale = 1;
-                AudioListener.pause = false;
+            Time.timeScale = 1;
+            AudioListener.pause = false;
 
-                Application.LoadLevel(1);
-            }
+            Application.LoadLevel(1);
         }
 
     

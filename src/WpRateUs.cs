@@ -37,10 +37,7 @@ public class WpRateUs : MonoBehaviour
         // Back key always returns to scene index 1.
         if(Input.GetKeyDown(KeyCode.Escape))
         {
-            if(Input.GetKeyDown(KeyCode.Escape))
-            {
-                Application.LoadLevel(1);
-            }
+            Application.LoadLevel(1);
         }
     }
 }
