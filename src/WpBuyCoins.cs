@@ -25,7 +25,7 @@ public class WpBuyCoins : MonoBehaviour
         show = false;
         // Read once. Close uses this cached value even if the stored value changes while the shop
         // is open.
-        checkNoAds = Storage.GetString("no_advertisement");
+        checkNoAds = PlayerPrefs.GetString("no_advertisement");
     }
 
     void OnGUI()

@@ -23,7 +23,7 @@ public class WpRemoveAds : MonoBehaviour {
 		show = false;
 		// Read once at start, so a purchase made while this scene runs does not block reopening
 		// the dialog until reload.
-		checkNoAds = Storage.GetString("no_advertisement");
+		checkNoAds = PlayerPrefs.GetString("no_advertisement");
 	}
 
 	//********************** Function for GUI Rendering **********************
